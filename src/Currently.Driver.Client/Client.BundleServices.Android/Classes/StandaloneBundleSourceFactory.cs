@@ -3,7 +3,6 @@ using Client.BundleServices.Portable.Interfaces;
 using Client.Core.Portable.Enums;
 using Client.Core.Portable.Exceptions;
 using Client.Core.Portable.Models;
-using Cirrious.CrossCore;
 
 namespace Client.BundleServices.Android.Classes
 {

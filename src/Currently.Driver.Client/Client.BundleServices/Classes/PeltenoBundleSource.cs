@@ -1,0 +1,17 @@
+using System.IO;
+using Client.BundleServices.Portable.Interfaces;
+
+namespace Client.BundleServices.Classes
+{
+    public class PeltenoBundleSource : IBundleSource
+    {
+        private readonly string _path;
+
+        public PeltenoBundleSource(string path)
+        {
+            _path = path;
+        }
+
+        public Stream OpenRead(string path) => File.OpenRead(Path.Combine(_path, path));
+    }
+}

@@ -1,0 +1,8 @@
+namespace Client.Core.Portable.Enums
+{
+    public enum BundleSourceType
+    {
+        SandboxDirectory,
+        Zip
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Client.Core.Portable.Exceptions
+{
+    public class InvalidBundleSourceTypeException : Exception
+    {
+    }
+}

@@ -13,7 +13,7 @@ namespace Client.BundleServices.Android.Classes
             switch (request.SourceType)
             {
                 case BundleSourceType.SandboxDirectory:
-                    return new PeltenoBundleSource(request.Path);
+                    return new DirectoryBundleSource(request.Path);
                 case BundleSourceType.Zip:
                     return new ZipBundleSource(request.Path);
                 default:

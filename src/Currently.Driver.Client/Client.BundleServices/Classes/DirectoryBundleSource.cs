@@ -3,11 +3,11 @@ using Client.BundleServices.Portable.Interfaces;
 
 namespace Client.BundleServices.Classes
 {
-    public class PeltenoBundleSource : IBundleSource
+    public class DirectoryBundleSource : IBundleSource
     {
         private readonly string _path;
 
-        public PeltenoBundleSource(string path)
+        public DirectoryBundleSource(string path)
         {
             _path = path;
         }

@@ -128,7 +128,7 @@ namespace Client.BundleServices.Android.Classes
             return bindInfo;
         }
 
-        protected void CloseBundleIfNot(string contentItemId)
+        protected void CloseBundleIfOpen(string contentItemId)
         {
             var bundleId = BundleUriHelper.BundleUriForService(contentItemId);
             var bundle = Get(bundleId);
@@ -142,7 +142,7 @@ namespace Client.BundleServices.Android.Classes
         {
             await Unbind(cache, subscriptionId, leaseId, contentItemId);
 
-            CloseBundleIfNot(contentItemId);
+            CloseBundleIfOpen(contentItemId);
 
             var bundleToDelete = cache.GetBundle(subscriptionId, leaseId, contentItemId);
             if (bundleToDelete == null) throw new CachedBundleNotFoundException();
